@@ -1,0 +1,37 @@
+using System;
+using EnvDTE;
+using System.Runtime.InteropServices;
+
+namespace ClassMetadataBrowser.Domain
+{
+    public class ProjectFile
+    {
+        public string ProjectName {get;set;}
+
+        public string Name {get;set;}
+
+        public string FilePath {get;set;}
+
+        public ProjectItem ProjectItem{get;set;}
+
+        /// <summary>
+        /// Opens the item's first file in its primary view. Any failure, including a null
+        /// ProjectItem, is swallowed, so the call does nothing on error.
+        /// </summary>
+        public void Open(){
+            try
+            {
+                EnvDTE.ProjectItem pi = ProjectItem;
+              var dte2 = (EnvDTE80.DTE2)pi.DTE;
+              dte2.ItemOperations.OpenFile(ProjectItem.get_FileNames(0), EnvDTE.Constants.vsViewKindPrimary);
+            }
+            catch (Exception)
+            {
+            }
+            
+        }
+
+        [DllImport("user32", SetLastError = true, CharSet = CharSet.Ansi, ExactSpelling = true)]
+        internal static extern IntPtr SetFocus(IntPtr hwnd);
+    }
+}
