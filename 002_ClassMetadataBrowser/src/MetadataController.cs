@@ -5,6 +5,7 @@ using System.Threading;
 using ClassMetadataBrowser.Domain;
 using EnvDTE;
 using EnvDTE80;
+using Thread = System.Threading.Thread;
 
 namespace ClassMetadataBrowser
 {
@@ -31,6 +32,21 @@ namespace ClassMetadataBrowser
         #region Fields and properties
 
         private bool _isInitialized;
+
+        #endregion
+
+        #region Ctor
+
+        public MetadataController(DTE2 dte, INavigateToCodeElement navigator, WindowEvents events)
+        {
+            _dte = dte;
+            _navigator = navigator;
+            _metadata = new List<MetadataObjectBase>();
+            _allowedExtenstions = new[] { ".cs", ".vb" };
+            _watcher = new MetadataFilesWatcher(this);
+            _events = events;
+            _events.WindowActivated += WindowActivated;
+        }
 
         #endregion
 
@@ -179,7 +195,7 @@ namespace ClassMetadataBrowser
             foreach (CodeElement element in elements)
             {
                 MetadataObjectType type = GetObjectType(element.Kind);
-                if (type != MetadataObjectType.Unknown)
+                if (type != MetadataObjectType.Uknown)
                 {
                     MetadataObjectBase obj = MetadataObjectBase.CreateCode(type, element, element.FullName, _navigator);
                     // Every element records the item's Name rather than a full path.
@@ -204,15 +220,15 @@ namespace ClassMetadataBrowser
                 case vsCMElement.vsCMElementClass:
                     return MetadataObjectType.Class;
                 case vsCMElement.vsCMElementFunction:
-                    return MetadataObjectType.Function;
+                    return MetadataObjectType.Method;
                 case vsCMElement.vsCMElementProperty:
                     return MetadataObjectType.Property;
                 case vsCMElement.vsCMElementStruct:
-                    return MetadataObjectType.Structure;
+                    return MetadataObjectType.Struct;
                 case vsCMElement.vsCMElementDelegate:
                     return MetadataObjectType.Delegate;
                 case vsCMElement.vsCMElementEnum:
-                    return MetadataObjectType.Enumeration;
+                    return MetadataObjectType.Enum;
                 case vsCMElement.vsCMElementEvent:
                     return MetadataObjectType.Event;
                 case vsCMElement.vsCMElementInterface:
@@ -220,7 +236,7 @@ namespace ClassMetadataBrowser
             }
             // Any element kind not listed above, such as namespaces, variables or attributes, maps
             // to Unknown and is left out of the list.
-            return MetadataObjectType.Unknown;
+            return MetadataObjectType.Uknown;
         }
 
         /// <summary>

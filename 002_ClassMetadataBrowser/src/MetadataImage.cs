@@ -2,10 +2,11 @@ namespace ClassMetadataBrowser
 {
     using System.Collections.Generic;
     using System.Drawing;
-    using System.Windows.Media.Imaging;
 
     using ClassMetadataBrowser.Domain;
     using ClassMetadataBrowser.Domain.Metadata;
+
+    using Icons = ClassMetadataBrowser.UI.Resources;
 
     /// <summary>
     /// Visitor that picks an icon for a metadata object. Icon holds only the result of the last
@@ -138,7 +139,5 @@ namespace ClassMetadataBrowser
                     else
                         Icon = Icons.Struct;
         }
-
-        static Dictionary<Bitmap, BitmapImage> _cache = new Dictionary<Bitmap, BitmapImage>();
     }
 }
