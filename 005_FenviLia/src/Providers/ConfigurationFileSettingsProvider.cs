@@ -23,7 +23,6 @@ namespace FenviLia.Providers
             SettingsSection newSection = new SettingsSection();
             // Allowing definition down to the local user level is what lets the section be saved
             // in per-user configuration files.
-            newSection.SectionInformation.AllowDefinition = ConfigurationAllowDefinition.MachineToApplication;
             newSection.SectionInformation.AllowExeDefinition = ConfigurationAllowExeDefinition.MachineToLocalUser;
             _config.Sections.Add(SettingsSectionXml.SettingsSectionName, newSection as ConfigurationSection);
 
