@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using EnvDTE;
 using EnvDTE80;
@@ -58,6 +59,18 @@ namespace VisualStudio
             get { return _activeWindow; }
         }
 
+        /// <summary>
+        /// OLE IServiceProvider: the text manager, as an IUnknown pointer.
+        /// </summary>
+        public int QueryService(ref Guid service, ref Guid riid, out IntPtr result)
+        {
+            result = IntPtr.Zero;
+            if (service != typeof(Microsoft.VisualStudio.TextManager.Interop.SVsTextManager).GUID)
+                return VSConstants.E_NOINTERFACE;
+            result = Marshal.GetIUnknownForObject(Adapter.For<Microsoft.VisualStudio.TextManager.Interop.IVsTextManager2>(new TextManager(this)));
+            return VSConstants.S_OK;
+        }
+
         #endregion
 
         /// <summary>
@@ -73,8 +86,21 @@ namespace VisualStudio
                 var addin = XDocument.Load(file).Descendants().First(e => e.Name.LocalName == "Addin");
                 string assembly = Path.Combine(folder, Value(addin, "Assembly"));
                 string className = Value(addin, "FullClassName");
+                ResolveFrom(Path.GetDirectoryName(assembly));
                 Connect(Assembly.LoadFrom(assembly).CreateInstance(className, false), className);
             }
+        }
+
+        /// <summary>
+        /// An add-in's own dependencies, the ones looked up by name too, come from its folder.
+        /// </summary>
+        private static void ResolveFrom(string folder)
+        {
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                string path = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(path) ? Assembly.LoadFrom(path) : null;
+            };
         }
 
         private static string Value(XElement parent, string name)

@@ -191,6 +191,11 @@ namespace VisualStudio
             get { return _host.FindWindow(this); }
         }
 
+        public FileCodeModel FileCodeModel
+        {
+            get { return FullPath.EndsWith(".cs", StringComparison.Ordinal) ? new FileCodeModel(this) : null; }
+        }
+
         public DocumentWindow Open(string viewKind)
         {
             return _host.Open(this);
@@ -205,7 +210,7 @@ namespace VisualStudio
     }
 
     /// <summary>
-    /// A one-based collection, as Visual Studio's are, of Projects or ProjectItems.
+    /// A one-based collection, as Visual Studio's are, of Projects, ProjectItems or code elements.
     /// </summary>
     public class Items : IEnumerable
     {
@@ -225,13 +230,21 @@ namespace VisualStudio
 
         public object Item(object index)
         {
-            return Adapter.For(_elementType, _elements[Convert.ToInt32(index) - 1]);
+            return Wrap(_elements[Convert.ToInt32(index) - 1]);
         }
 
         public IEnumerator GetEnumerator()
         {
             foreach (object element in _elements)
-                yield return Adapter.For(_elementType, element);
+                yield return Wrap(element);
+        }
+
+        /// <summary>
+        /// Code elements, whose collections have no element type, each take the interface of their kind.
+        /// </summary>
+        private object Wrap(object element)
+        {
+            return Adapter.For(_elementType ?? ((CodeElementModel)element).Interface, element);
         }
     }
 }

@@ -23,6 +23,7 @@ namespace ClassMetadataBrowser.Tests.AddIn
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "addin-session-" + Guid.NewGuid());
         public readonly StringWriter Log = new StringWriter();
         public readonly Host Host;
+        private bool _closed;
 
         public AddInSession()
         {
@@ -92,9 +93,19 @@ namespace ClassMetadataBrowser.Tests.AddIn
             return handled;
         }
 
+        /// <summary>
+        /// Closes the solution and unloads the add-in, once.
+        /// </summary>
+        public void Close()
+        {
+            if (!_closed)
+                Host.Shutdown();
+            _closed = true;
+        }
+
         public void Dispose()
         {
-            Host.Shutdown();
+            Close();
             Directory.Delete(Folder, true);
         }
     }
