@@ -116,7 +116,7 @@ namespace VisualStudio
             _addIns[progId] = addIn;
             Array custom = new object[0];
             var extensibility = (IDTExtensibility2)addIn;
-            extensibility.OnConnection(Proxy, ext_ConnectMode.ext_cm_Startup, Adapter.For<AddIn>(new AddInInfo(progId, addIn)), ref custom);
+            extensibility.OnConnection(Proxy, ext_ConnectMode.ext_cm_Startup, Adapter.For<AddIn>(new AddInInfo(progId)), ref custom);
             extensibility.OnStartupComplete(ref custom);
             Log.WriteLine("loaded {0}", progId);
         }
@@ -211,27 +211,24 @@ namespace VisualStudio
 
     public class AddInInfo
     {
-        public AddInInfo(string progId, object instance)
+        public AddInInfo(string progId)
         {
             ProgID = progId;
-            Object = instance;
         }
 
         public string ProgID { get; private set; }
-
-        public object Object { get; set; }
     }
 
     public class Events
     {
-        public readonly SolutionEvents SolutionEvents = new SolutionEvents();
+        public Events()
+        {
+            SolutionEvents = new SolutionEvents();
+        }
+
+        public SolutionEvents SolutionEvents { get; private set; }
 
         public readonly WindowEvents WindowEvents = new WindowEvents();
-
-        public SolutionEvents get_SolutionEvents()
-        {
-            return SolutionEvents;
-        }
 
         public WindowEvents get_WindowEvents(Window filter)
         {
