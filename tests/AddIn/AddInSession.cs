@@ -41,6 +41,14 @@ namespace ClassMetadataBrowser.Tests.AddIn
         }
 
         /// <summary>
+        /// The one control of that name under the parent.
+        /// </summary>
+        public static T Find<T>(System.Windows.Forms.Control parent, string name) where T : System.Windows.Forms.Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
         /// The controller that Connect keeps in its thread data slot.
         /// </summary>
         public IMetadataProvider Controller

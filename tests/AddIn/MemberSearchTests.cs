@@ -38,11 +38,6 @@ namespace ClassMetadataBrowser.Tests.AddIn
             return session;
         }
 
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
         private static string[] MemberNames(DataGridView grid)
         {
             return grid.Rows.Cast<DataGridViewRow>().Select(r => (string)((DataRowView)r.DataBoundItem)["MemberName"]).ToArray();
@@ -58,11 +53,11 @@ namespace ClassMetadataBrowser.Tests.AddIn
                 string title = null;
                 bool handled = session.RunCommand(AddInSession.MemberSearch, window =>
                 {
-                    var members = Find<MembersList>(window, "membersList1");
-                    var grid = Find<DataGridView>(members, "_gridViewMembers");
+                    var members = AddInSession.Find<MembersList>(window, "membersList1");
+                    var grid = AddInSession.Find<DataGridView>(members, "_gridViewMembers");
                     title = window.Text;
                     listed = MemberNames(grid);
-                    Find<TextBox>(members, "_txtCriteria").Text = "spin";
+                    AddInSession.Find<TextBox>(members, "_txtCriteria").Text = "spin";
                     filtered = MemberNames(grid);
                     grid.Rows[0].Selected = true;
                     members.OkButton.PerformClick();
@@ -208,9 +203,9 @@ namespace ClassMetadataBrowser.Tests.AddIn
                 var counts = new int[4];
                 session.RunCommand(AddInSession.MemberSearch, window =>
                 {
-                    var members = Find<MembersList>(window, "membersList1");
-                    var grid = Find<DataGridView>(members, "_gridViewMembers");
-                    var criteria = Find<TextBox>(members, "_txtCriteria");
+                    var members = AddInSession.Find<MembersList>(window, "membersList1");
+                    var grid = AddInSession.Find<DataGridView>(members, "_gridViewMembers");
+                    var criteria = AddInSession.Find<TextBox>(members, "_txtCriteria");
                     var texts = new[] { "[1]%*'", "*", "d%", "[" };
                     for (int i = 0; i < texts.Length; i++)
                     {

@@ -38,11 +38,6 @@ namespace ClassMetadataBrowser.Tests.AddIn
             Settings.GetSettingsWithRegistryProvider().Save(new SolutionFilesSettings { Extensions = extensions, SearchCriteria = criteria, CreteriaHistory = history });
         }
 
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
         private static string[] FileNames(DataGridView grid)
         {
             return grid.Rows.Cast<DataGridViewRow>().Select(r => (string)((DataRowView)r.DataBoundItem)["FileName"]).ToArray();
@@ -58,10 +53,10 @@ namespace ClassMetadataBrowser.Tests.AddIn
                 string title = null;
                 bool handled = session.RunCommand(AddInSession.FileSearch, window =>
                 {
-                    var files = Find<SolutionFiles>(window, "solutionFiles1");
-                    var grid = Find<DataGridView>(files, "_gridFiles");
+                    var files = AddInSession.Find<SolutionFiles>(window, "solutionFiles1");
+                    var grid = AddInSession.Find<DataGridView>(files, "_gridFiles");
                     listed = FileNames(grid);
-                    Find<TextBox>(files, "_txtCriteria").Text = "help";
+                    AddInSession.Find<TextBox>(files, "_txtCriteria").Text = "help";
                     title = window.Text;
                     grid.Rows[0].Selected = true;
                     ((Button)window.AcceptButton).PerformClick();
@@ -103,7 +98,7 @@ namespace ClassMetadataBrowser.Tests.AddIn
                 var files = new SolutionFiles();
                 form.Controls.Add(files);
                 form.Show();
-                Find<TextBox>(files, "_txtCriteria").Text = criteria;
+                AddInSession.Find<TextBox>(files, "_txtCriteria").Text = criteria;
                 files.SaveSettings();
             }
             var saved = new SolutionFilesSettings();
