@@ -105,7 +105,7 @@ namespace FenviLia
                 throw new ArgumentNullException("connectionString");
 
             // Transactions are on by default for database saving.
-            return GetSettingsWithDataBaseSettingsProvider(connectionString, true);
+            return GetSettingsWithDataBaseSettingsProvider(connectionString, true, Assembly.GetCallingAssembly().FullName);
         }
 
         /// <summary>

@@ -40,6 +40,12 @@ namespace ClassMetadataBrowser.Tests.FenviLia
         {
             var settings = Settings.GetSettingsWithDataBaseSettingsProvider(_connectionString);
             settings.Save(new SampleSettings { Name = "Dana", Count = 5 });
+            using (var connection = new SqlConnection(_connectionString))
+            using (var command = new SqlCommand("SELECT [ApplicationName] FROM [FenviLia_Sections]", connection))
+            {
+                connection.Open();
+                Assert.Equal(typeof(DatabaseSettingsTests).Assembly.FullName, command.ExecuteScalar());
+            }
             var loaded = new SampleSettings();
             Settings.GetSettingsWithDataBaseSettingsProvider(_connectionString).Load(loaded);
             Assert.Equal("Dana", loaded.Name);
