@@ -83,11 +83,11 @@ namespace ClassMetadataBrowser.Tests.AddIn
         }
 
         [Fact]
-        public void CriteriaHistoryAppendsUntilItHoldsMoreThanTenEntries()
+        public void CriteriaHistoryAppendsAndDropsTheOldestPastTenEntries()
         {
             Assert.Equal("a,b,c", SaveHistory("a,b", "c"));
             var eleven = string.Join(",", Enumerable.Range(0, 11).Select(i => "h" + i));
-            Assert.Equal("new," + string.Join(",", Enumerable.Range(1, 10).Select(i => "h" + i)), SaveHistory(eleven, "new"));
+            Assert.Equal(string.Join(",", Enumerable.Range(1, 10).Select(i => "h" + i)) + ",new", SaveHistory(eleven, "new"));
         }
 
         private static string SaveHistory(string history, string criteria)

@@ -287,8 +287,8 @@ namespace ClassMetadataBrowser.ToolControls
         }
 
         /// <summary>
-        /// History keeps about ten entries. Once it holds more than ten, the oldest-position entry
-        /// is replaced by the current text. Otherwise the current text is appended. The joined
+        /// History keeps about ten entries. Once it holds more than ten, the oldest entry is
+        /// dropped. Either way the current text is appended. The joined
         /// string is trimmed of edge commas only in the first branch.
         /// </summary>
         public void SaveSettings()
@@ -296,7 +296,7 @@ namespace ClassMetadataBrowser.ToolControls
             if (_txtCriteria.AutoCompleteCustomSource.Count > 10)
             {
                 _txtCriteria.AutoCompleteCustomSource.RemoveAt(0);
-                _txtCriteria.AutoCompleteCustomSource.Insert(0, _txtCriteria.Text);
+                _txtCriteria.AutoCompleteCustomSource.Add(_txtCriteria.Text);
                 _settings.CreteriaHistory = string.Join(",", _txtCriteria.AutoCompleteCustomSource.OfType<string>().ToArray()).Trim(',');
             }
             else
