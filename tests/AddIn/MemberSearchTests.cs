@@ -126,7 +126,7 @@ namespace ClassMetadataBrowser.Tests.AddIn
             "public class P { public int Property { get; set; } public event System.EventHandler Event; }\n";
 
         [Fact]
-        public void SetAccessSetsPrivateProtectedAndInternalOnlyForPrivateProtected()
+        public void SetAccessSetsPrivateProtectedAndInternalFlags()
         {
             string path;
             using (var session = OpenFile(AccessSource, out path))
@@ -137,7 +137,7 @@ namespace ClassMetadataBrowser.Tests.AddIn
                 Assert.Equal("", flags["Public"]);
                 Assert.Equal("private ", flags["Private"]);
                 Assert.Equal("protected ", flags["Protected"]);
-                Assert.Equal("", flags["Internal"]);
+                Assert.Equal("internal", flags["Internal"]);
                 Assert.Equal("protected ", flags["ProtectedInternal"]);
                 Assert.Equal("internal", flags["PrivateProtected"]);
                 Assert.Equal("private ", flags["Unmarked"]);
@@ -178,7 +178,7 @@ namespace ClassMetadataBrowser.Tests.AddIn
                     Assert.Equal("MethodPrivate", icons["C.Private"]);
                     Assert.Equal("MethodProtected", icons["C.Protected"]);
                     Assert.Equal("MethodFriend", icons["C.PrivateProtected"]);
-                    Assert.Equal("Class", icons["C"]);
+                    Assert.Equal("ClassFriend", icons["C"]);
                     Assert.Equal("Struct", icons["S"]);
                     Assert.Equal("Interface", icons["I"]);
                     Assert.Equal("Delegate", icons["E"]);

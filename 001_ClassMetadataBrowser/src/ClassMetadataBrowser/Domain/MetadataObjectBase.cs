@@ -49,13 +49,13 @@ namespace ClassMetadataBrowser.Domain
     
 
         /// <summary>
-        /// The three flags are exclusive, and public access leaves all three false. Only
-        /// vsCMAccessAssemblyOrFamily sets IsInternal, while vsCMAccessProjectOrProtected counts as
-        /// protected.
+        /// The three flags are exclusive, and public access leaves all three false.
+        /// vsCMAccessProject (internal, Friend) and vsCMAccessAssemblyOrFamily set IsInternal,
+        /// while vsCMAccessProjectOrProtected counts as protected.
         /// </summary>
         protected void SetAccess(vsCMAccess access){
             IsPrivate = access == vsCMAccess.vsCMAccessPrivate;
-            IsInternal = access == vsCMAccess.vsCMAccessAssemblyOrFamily;
+            IsInternal = access == vsCMAccess.vsCMAccessProject || access == vsCMAccess.vsCMAccessAssemblyOrFamily;
             IsProptected = access == vsCMAccess.vsCMAccessProtected || access == vsCMAccess.vsCMAccessProjectOrProtected;
         }
 
