@@ -55,15 +55,15 @@ namespace ClassMetadataBrowser
         void IMetadataVisitor.Visit(EnumMetdata obj)
         {
             if (obj.IsInternal)
-                Icon = Icons.DelegateFriend;
+                Icon = Icons.EnumFriend;
             else
                 if (obj.IsPrivate)
-                    Icon = Icons.DelegatePrivate;
+                    Icon = Icons.EnumPrivate;
                 else
                     if (obj.IsProptected)
-                        Icon = Icons.DelegateProtected;
+                        Icon = Icons.EnumProtected;
                     else
-                        Icon = Icons.Delegate;
+                        Icon = Icons.Enum;
         }
 
         void IMetadataVisitor.Visit(EventMetadata obj)

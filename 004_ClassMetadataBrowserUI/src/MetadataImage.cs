@@ -48,13 +48,13 @@ namespace ClassMetadataBrowser.UI
         void IMetadataVisitor.Visit(EnumMetdata obj)
         {
             if (obj.IsInternal)
-                Icon = Resources.DelegateFriend;
+                Icon = Resources.EnumFriend;
             else if (obj.IsPrivate)
-                Icon = Resources.DelegatePrivate;
+                Icon = Resources.EnumPrivate;
             else if (obj.IsProptected)
-                Icon = Resources.DelegateProtected;
+                Icon = Resources.EnumProtected;
             else
-                Icon = Resources.Delegate;
+                Icon = Resources.Enum;
         }
         /// <summary>
         /// Event icons follow the same internal, private, protected, public order.

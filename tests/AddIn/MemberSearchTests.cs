@@ -181,7 +181,7 @@ namespace ClassMetadataBrowser.Tests.AddIn
                     Assert.Equal("ClassFriend", icons["C"]);
                     Assert.Equal("Struct", icons["S"]);
                     Assert.Equal("Interface", icons["I"]);
-                    Assert.Equal("Delegate", icons["E"]);
+                    Assert.Equal("Enum", icons["E"]);
                     Assert.Equal("Delegate", icons["D"]);
                     Assert.Equal("Property", icons["P.Property"]);
                     Assert.Equal("Event", icons["P.Event"]);
