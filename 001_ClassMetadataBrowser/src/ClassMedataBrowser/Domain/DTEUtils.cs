@@ -31,6 +31,7 @@ namespace ClassMedataBrowser.Domain
             if (ErrorHandler.Succeeded(hr))
             {
                 var mgr2 = (IVsTextManager2)System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(unknownPtr);
+                System.Runtime.InteropServices.Marshal.Release(unknownPtr);
                 IVsTextView vsTextView = null;
                 // The first argument 1 asks for the view with the mustHaveFocus flag; only code
                 // window frames are considered.
