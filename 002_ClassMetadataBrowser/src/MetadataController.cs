@@ -396,9 +396,9 @@ namespace ClassMetadataBrowser
                         };
                         try
                         {
-                            // FileNames is indexed from zero here. If it throws, FilePath is left
-                            // unset but the file is still listed.
-                            f.FilePath = current.FileNames[0];
+                            // FileNames is indexed from one. If it throws, FilePath is left unset
+                            // but the file is still listed.
+                            f.FilePath = current.FileNames[1];
                         }
                         catch (Exception ex)
                         {

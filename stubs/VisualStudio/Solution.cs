@@ -181,8 +181,13 @@ namespace VisualStudio
             get { return _host.Proxy; }
         }
 
+        /// <summary>
+        /// Indexed from one, as Visual Studio's collections are; an item holds one file.
+        /// </summary>
         public string get_FileNames(short index)
         {
+            if (index != 1)
+                throw new ArgumentException("The parameter is incorrect.", "index");
             return FullPath;
         }
 

@@ -23,7 +23,7 @@ namespace ClassMetadataBrowser.Domain
             {
                 EnvDTE.ProjectItem pi = ProjectItem;
               var dte2 = (EnvDTE80.DTE2)pi.DTE;
-              dte2.ItemOperations.OpenFile(ProjectItem.get_FileNames(0), EnvDTE.Constants.vsViewKindPrimary);
+              dte2.ItemOperations.OpenFile(ProjectItem.get_FileNames(1), EnvDTE.Constants.vsViewKindPrimary);
             }
             catch (Exception)
             {
