@@ -275,6 +275,7 @@ namespace ClassMetadataBrowser
                 // The service is cast to IVsTextManager2 to reach GetActiveView2, which can
                 // restrict the search to code windows.
                 IVsTextManager2 textManager2 = (IVsTextManager2)Marshal.GetObjectForIUnknown(textManager);
+                Marshal.Release(textManager);
 
                 IVsTextView textView = null;
                 textManager2.GetActiveView2(
@@ -298,6 +299,8 @@ namespace ClassMetadataBrowser
             w.Activate();
 
             IVsTextView textView = GetTextCurrentTextView();
+            if (textView == null)
+                return;
             // Adds the element's attribute count to its start line to move past attribute lines;
             // the result becomes a 0-based view line. Example: start line 10 with 2 attributes
             // gives line 11.
@@ -306,9 +309,9 @@ namespace ClassMetadataBrowser
             int column = obj.Element.StartPoint.LineCharOffset-1;
             string lineText = String.Empty;
 
-            textView.GetTextStream(line, column, line, obj.Element.StartPoint.AbsoluteCharOffset, out lineText);
-            // The selection ends after the trimmed text read from the line, so trailing whitespace
-            // is not selected.
+            // Reads to the start of the next line, that is the rest of the line. The selection ends
+            // after the trimmed text, so trailing whitespace is not selected.
+            textView.GetTextStream(line, column, line + 1, 0, out lineText);
             textView.SetSelection(line, column, line, column + lineText.Trim().Length);
             return;
         }

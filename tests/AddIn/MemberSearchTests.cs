@@ -75,6 +75,17 @@ namespace ClassMetadataBrowser.Tests.AddIn
         }
 
         [Fact]
+        public void NavigateSelectsTheWholeDeclarationOnTheFirstLine()
+        {
+            string path;
+            using (var session = OpenFile("class Top { }\n", out path))
+            {
+                session.Controller.Metadata.Single().Navigate();
+                Assert.Contains("selected " + path + ":1:1 class Top { }", session.Log.ToString());
+            }
+        }
+
+        [Fact]
         public void CodeFileChangeRebindsTheList()
         {
             string path;
