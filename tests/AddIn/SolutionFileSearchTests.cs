@@ -2,6 +2,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using ClassMedataBrowser.Domain;
 using ClassMetadataBrowser.ToolControls;
 using FenviLia;
 using Xunit;
@@ -104,6 +105,25 @@ namespace ClassMetadataBrowser.Tests.AddIn
             var saved = new SolutionFilesSettings();
             Settings.GetSettingsWithRegistryProvider().Load(saved);
             return saved.CreteriaHistory;
+        }
+
+        [Fact]
+        public void ColumnsManagerShowsTheStoredColumnsOnceSetUp()
+        {
+            var grid = new DataGridView();
+            grid.Columns.Add("FileName", "File Name");
+            grid.Columns.Add("FullPath", "Full Path");
+            var stored = new ColumnsDescriptor();
+            stored.ShowColumn("FileName");
+            var manager = new DataGridColumnsManager(grid, stored);
+            Assert.True(manager.IsVisible("FileName"));
+            Assert.False(manager.IsVisible("FullPath"));
+
+            var fresh = new ColumnsDescriptor { NotSetup = true };
+            manager = new DataGridColumnsManager(grid, fresh);
+            fresh.HideColumn("FileName");
+            Assert.False(manager.IsVisible("FileName"));
+            Assert.True(manager.IsVisible("FullPath"));
         }
 
         [Fact]

@@ -56,6 +56,7 @@ namespace ClassMetadataBrowser.ToolControls
 
             foreach (var column in columns.Keys)
                 _descriptor.ShowColumn(column);
+            _descriptor.NotSetup = false;
         }
 
         /// <summary>
@@ -65,9 +66,9 @@ namespace ClassMetadataBrowser.ToolControls
         /// <returns>True if visible, otherwise False</returns>
         public Boolean IsVisible(String columnName)
         {
-            // Once the descriptor is set up, every column reports visible. The stored list is
-            // consulted only while NotSetup is true.
-            if (_descriptor.NotSetup == false)
+            // Until the descriptor is set up, every column reports visible; after that the stored
+            // list decides.
+            if (_descriptor.NotSetup)
                 return true;
 
             return _descriptor.VisibleColumns.Contains(columnName);
