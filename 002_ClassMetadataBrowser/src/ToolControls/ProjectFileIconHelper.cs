@@ -32,9 +32,10 @@ namespace ClassMetadataBrowser.ToolControls
                 case "resx" : return Icons.resx;
                 case "css" : return Icons.css;
                 case "bmp" : return Icons.bmp;
-                // ico, jpeg and gif share one icon.
+                // ico, jpeg (jpg) and gif share one icon.
                 case "ico" : return Icons.ico_jpeg_gif;
                 case "jpeg" : return Icons.ico_jpeg_gif;
+                case "jpg" : return Icons.ico_jpeg_gif;
                 case "gif" : return Icons.ico_jpeg_gif;
                 case "cs": return Icons.cs;
                 default: return Icons.generic;

@@ -256,7 +256,7 @@ namespace ClassMetadataBrowser.ToolControls
 
         protected override void OnLostFocus(EventArgs e)
         {
-            Settings.GetSettingsWithRegistryProvider().Save(this);
+            Settings.GetSettingsWithRegistryProvider().Save(_settings);
             base.OnLostFocus(e);
         }
 
