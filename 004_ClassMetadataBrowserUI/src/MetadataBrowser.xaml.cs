@@ -99,10 +99,14 @@ namespace ClassMetadataBrowser.UI
 
         /// <summary>
         /// Empty text shows the whole list; otherwise the match is a case-insensitive substring
-        /// test on Name, so "get" matches "GetValue" and "Target".
+        /// test on Name, so "get" matches "GetValue" and "Target". With no list bound yet, or
+        /// after Clear, the ListView is left as it is.
         /// </summary>
         private void Filter()
         {
+            if (_list == null)
+                return;
+
             if (string.IsNullOrEmpty(_txtCriteria.Text))
             {
                 _listView.ItemsSource = _list;
