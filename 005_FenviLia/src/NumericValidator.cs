@@ -47,12 +47,11 @@ namespace FenviLia
 
 		public bool Validate(T value)
 		{
-			// CompareTo is only promised to return a sign, not exactly 1 or -1; types that return
-			// other magnitudes slip past these checks.
-			if (_maxValueSet && value.CompareTo(_maxValue) == 1)
+			// CompareTo is only promised to return a sign, not exactly 1 or -1, so the sign is tested.
+			if (_maxValueSet && value.CompareTo(_maxValue) > 0)
 				return false;
 
-			if (_minValueSet && value.CompareTo(_minValue) == -1)
+			if (_minValueSet && value.CompareTo(_minValue) < 0)
 				return false;
 
 			return true;
