@@ -59,8 +59,12 @@ namespace FenviLia.Providers
             }
             catch (ConfigurationErrorsException)///Configuration File is not correct. May be it is opened by another application.
             {
-                ///Open again...
-                _config = ConfigurationManager.OpenExeConfiguration(_userLevel);
+                ///Open again, keeping the settings held in memory...
+                SettingsSection settingsSection = _settingsSection;
+                ((ISettingsProvider)this).InitializeProvider();
+                _settingsSection.Clear();
+                _settingsSection.AddSettings(settingsSection);
+                _settingsSection.SectionInformation.ForceSave = true;
                 ///... and save
                 _config.Save(ConfigurationSaveMode.Full);
             }

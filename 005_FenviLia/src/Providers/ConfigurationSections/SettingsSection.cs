@@ -26,6 +26,11 @@ namespace FenviLia.Providers.ConfigurationSections
             _settings.Add(collection);
         }
 
+        public void AddSettings(SettingsSection section)
+        {
+            _settings.AddRange(section._settings);
+        }
+
         public void Clear()
         {
             _settings.Clear();
