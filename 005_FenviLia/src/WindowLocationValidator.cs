@@ -28,9 +28,12 @@ namespace FenviLia
 				value = Point.Empty;
 
 				// Resetting to Point.Empty alone would put the window in the corner, so a Form
-				// container is also switched to CenterParent.
+				// container is also switched to CenterParent. Once its handle exists the start
+				// position no longer applies, so the form keeps the location it has.
 				if (Container is Form)
 					((Form) Container).StartPosition = FormStartPosition.CenterParent;
+				if (Container is Form && ((Form) Container).IsHandleCreated)
+					value = ((Form) Container).Location;
 			}
 		}
 	}
