@@ -59,7 +59,7 @@ namespace FenviLia.Providers
 
 		/// <summary>
 		/// Opens or creates SOFTWARE\&lt;root&gt; with write access on each access; the key is not
-		/// cached or disposed, and a new handle is opened per call.
+		/// cached, and a new handle is opened per call, which the caller closes.
 		/// </summary>
 		private RegistryKey RootRegistry
 		{
@@ -73,6 +73,7 @@ namespace FenviLia.Providers
 				var settingsKey = softKey.OpenSubKey(_settingsRegistryRoot, true);
 				if (settingsKey == null)
 					settingsKey = softKey.CreateSubKey(_settingsRegistryRoot, RegistryKeyPermissionCheck.ReadWriteSubTree);
+				softKey.Close();
 
 
 				return settingsKey;
@@ -88,7 +89,9 @@ namespace FenviLia.Providers
 			try
 			{
 				// _regHelper is set only by InitializeProvider, which must run first.
-				var collection = _regHelper.GetSettings(RootRegistry, typeName, context);
+				var rootRegistry = RootRegistry;
+				var collection = _regHelper.GetSettings(rootRegistry, typeName, context);
+				rootRegistry.Close();
 
 				// Every collection handed out is kept and written back by Save, so calling
 				// GetSettings twice for the same type and context saves it twice.
@@ -106,8 +109,10 @@ namespace FenviLia.Providers
 		{
 			try
 			{
+				var rootRegistry = RootRegistry;
 				foreach(var s in _settings)
-					_regHelper.SaveSettings(s, RootRegistry);
+					_regHelper.SaveSettings(s, rootRegistry);
+				rootRegistry.Close();
 			}
 			catch (Exception ex)
 			{
@@ -129,12 +134,14 @@ namespace FenviLia.Providers
 		{
 			// Names are copied first so the loop that deletes subkeys does not depend on the
 			// enumeration being deleted from.
+			var rootRegistry = RootRegistry;
 			var s = new List<string>();
-			foreach( var key in RootRegistry.GetSubKeyNames())
+			foreach( var key in rootRegistry.GetSubKeyNames())
 				s.Add(key);
 
 			foreach (var key in s)
-				RootRegistry.DeleteSubKeyTree(key);
+				rootRegistry.DeleteSubKeyTree(key);
+			rootRegistry.Close();
 		}
 	}
 }

@@ -17,6 +17,7 @@ namespace FenviLia.Providers.RegistrySettings
             foreach (string valueName in settingKey.GetValueNames())
                 collection.Add(valueName,
                     settingKey.GetValue(valueName).ToString());
+            settingKey.Close();
 
             return collection;
         }
@@ -33,6 +34,7 @@ namespace FenviLia.Providers.RegistrySettings
                     settingKey.DeleteValue(setting.Name);
                 settingKey.SetValue(setting.Name, setting.Value, RegistryValueKind.String);
             }
+            settingKey.Close();
         }
         #endregion
 
