@@ -31,9 +31,11 @@ namespace FenviLia
 				// container is also switched to CenterParent. Once its handle exists the start
 				// position no longer applies, so the form keeps the location it has.
 				if (Container is Form)
+				{
 					((Form) Container).StartPosition = FormStartPosition.CenterParent;
-				if (Container is Form && ((Form) Container).IsHandleCreated)
-					value = ((Form) Container).Location;
+					if (((Form) Container).IsHandleCreated)
+						value = ((Form) Container).Location;
+				}
 			}
 		}
 	}
