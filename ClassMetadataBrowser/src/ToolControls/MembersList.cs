@@ -383,18 +383,16 @@ namespace ClassMetadataBrowser.ToolControls
         /// <returns>returns false to continue processing message dispatching</returns>
         protected override bool ProcessKeyPreview(ref Message m)
         {
-            // 0x100 is WM_KEYDOWN, and 38 and 40 are the Up and Down virtual keys. Returning true
-            // consumes the key, so the row changes while the caret in the text box stays put.
-            if (m.Msg == 0x100) //keys down
+            // Returning true consumes the key, so the row changes while the caret in the text box
+            // stays put.
+            if (m.Msg == Utils.KeyDownConst)
             {
-                var value = m.WParam;
-
-                switch (value.ToInt32())
+                switch (m.WParam.ToInt32())
                 {
-                    case 38://up
+                    case (int)Keys.Up:
                         Utils.ChangeRow(_gridViewMembers, true);
                         return true;
-                    case 40://down
+                    case (int)Keys.Down:
                         Utils.ChangeRow(_gridViewMembers, false);
                         return true;
                 }

@@ -126,8 +126,7 @@ namespace ClassMetadataBrowser.ToolControls
         {
             if (m.Msg == Utils.KeyDownConst)
             {
-                IntPtr mWPARAM = m.WParam;
-                switch (mWPARAM.ToInt32())
+                switch (m.WParam.ToInt32())
                 {
                     case (int)Keys.Up:
                         _gridFiles.ChangeRow(true);
