@@ -46,7 +46,7 @@ namespace FenviLia.Providers.DbSettings
 					// first.
 					cmd.CommandText = string.Format(@"DROP TABLE {0}
 									DROP TABLE {1}", 
-									"[FenviLia_Settings]", "[FenviLia_Sections]");
+									DbConstants.Settings.TableName, DbConstants.Sections.TableName);
 
 					cmd.ExecuteNonQuery();
 					});
@@ -84,11 +84,11 @@ namespace FenviLia.Providers.DbSettings
 					Sections.{7} = @Context AND
 					Sections.{8} = @ApplicationName";
 
-					get_query = string.Format(get_query, "[Name]", "[Value]",
-						"[FenviLia_Settings]", "[FenviLia_Sections]",
-						"[Id]", "[SectionId]",
-						"[TypeName]", "[Context]",
-						"[ApplicationName]");
+					get_query = string.Format(get_query, DbConstants.Settings.NameColumn, DbConstants.Settings.ValueColumn,
+						DbConstants.Settings.TableName, DbConstants.Sections.TableName,
+						DbConstants.Sections.IdColumn, DbConstants.Settings.SectionIdColumn,
+						DbConstants.Sections.TypeNameColumn, DbConstants.Sections.ContextColumn,
+						DbConstants.Sections.ApplicationNameColumn);
 
 					cmd.CommandText = get_query;
 
@@ -145,13 +145,13 @@ namespace FenviLia.Providers.DbSettings
 									{1} = @Context AND 
 									{2} = @TypeName AND
 									{3} = @ApplicationName",
-									"[FenviLia_Sections]",
-									"[Context]",
-									"[TypeName]",
-									"[ApplicationName]", 
-									"[FenviLia_Settings]",
-									"[SectionId]",
-									"[Id]");
+									DbConstants.Sections.TableName,
+									DbConstants.Sections.ContextColumn,
+									DbConstants.Sections.TypeNameColumn,
+									DbConstants.Sections.ApplicationNameColumn, 
+									DbConstants.Settings.TableName,
+									DbConstants.Settings.SectionIdColumn,
+									DbConstants.Sections.IdColumn);
 
 					cmd.Parameters.Add(new SqlParameter("@Context", SqlDbType.NVarChar)).Value =
 						settings.ContextName;
@@ -167,10 +167,10 @@ namespace FenviLia.Providers.DbSettings
 					cmd.ExecuteNonQuery();
 					// 2. Добавляем Новые Секцию
 					cmd.CommandText = string.Format(@"INSERT INTO {0}({1}, {2}, {3})  VALUES(@Context, @TypeName, @ApplicationName) SELECT @@IDENTITY",
-					"[FenviLia_Sections]",
-					"[Context]",
-					"[TypeName]",
-					"[ApplicationName]");
+					DbConstants.Sections.TableName,
+					DbConstants.Sections.ContextColumn,
+					DbConstants.Sections.TypeNameColumn,
+					DbConstants.Sections.ApplicationNameColumn);
 
 					cmd.Parameters["@Context"].Value = settings.ContextName;
 
@@ -190,10 +190,10 @@ namespace FenviLia.Providers.DbSettings
 					// 3. Добавляем Все Занчения
 
 					cmd.CommandText = string.Format(@"INSERT INTO {0}({1}, {2}, {3}) VALUES(@SectionId, @Name, @Value)",
-						"[FenviLia_Settings]",
-						"[SectionId]",
-						"[Name]",
-						"[Value]");
+						DbConstants.Settings.TableName,
+						DbConstants.Settings.SectionIdColumn,
+						DbConstants.Settings.NameColumn,
+						DbConstants.Settings.ValueColumn);
 
 					cmd.Parameters.Add(new SqlParameter("@SectionId", SqlDbType.Int));
 					cmd.Parameters.Add(new SqlParameter("@Name", SqlDbType.NVarChar));
