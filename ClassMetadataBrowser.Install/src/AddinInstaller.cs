@@ -121,30 +121,30 @@ namespace ClassMetadataBrowser.Install
         public string CreateAddinFilePath()
         {
             // Get current logged user appdata path
-            string commonAppDataDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            string appDataDir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 
-            var overviewAddinFolder=Path.Combine(commonAppDataDir, "Microsoft");
-            if (!Directory.Exists(overviewAddinFolder))
+            var microsoftFolder=Path.Combine(appDataDir, "Microsoft");
+            if (!Directory.Exists(microsoftFolder))
             {
-                Directory.CreateDirectory(overviewAddinFolder);
+                Directory.CreateDirectory(microsoftFolder);
             }
 
-            var finalFolder = Path.Combine(overviewAddinFolder,"MSEnvShared");
+            var msEnvSharedFolder = Path.Combine(microsoftFolder,"MSEnvShared");
 
-            if (!Directory.Exists(finalFolder))
+            if (!Directory.Exists(msEnvSharedFolder))
             {
-                Directory.CreateDirectory(finalFolder);
+                Directory.CreateDirectory(msEnvSharedFolder);
             }
 
-            var consolidatedFolder = Path.Combine(finalFolder,"Addins");
+            var addinsFolder = Path.Combine(msEnvSharedFolder,"Addins");
 
-            if (!Directory.Exists(consolidatedFolder))
+            if (!Directory.Exists(addinsFolder))
             {
-                Directory.CreateDirectory(consolidatedFolder);
+                Directory.CreateDirectory(addinsFolder);
             }
 
             // This path matches the Microsoft\MSEnvShared\Addins folders created above.
-            return Path.Combine(commonAppDataDir,
+            return Path.Combine(appDataDir,
                                    @"Microsoft\MSEnvShared\Addins\" + AddinFileName);
         }
 

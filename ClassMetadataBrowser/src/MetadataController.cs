@@ -364,7 +364,7 @@ namespace ClassMetadataBrowser
             for (int num = 0; num < items.Count; num++)
             {
                 ProjectItem current = items.Item(num + 1);
-                bool b = false;
+                bool matches = false;
                 if (current != null)
                 {
                     if (current.ProjectItems != null && current.ProjectItems.Count > 0)
@@ -383,10 +383,10 @@ namespace ClassMetadataBrowser
                         // does not match every file. Matching is a case-sensitive suffix test.
                         if (current.Name.EndsWith(ext) && !string.IsNullOrEmpty(ext))
                         {
-                            b = true;
+                            matches = true;
                         }
                     }
-                    if (b)
+                    if (matches)
                     {
                         ProjectFile f = new ProjectFile()
                         {

@@ -30,11 +30,11 @@ namespace FenviLia
         #region Inherited Methods
         public override void Validate(ref object value)        
         {
-            Int64 value16 = Convert.ToInt64(value);
+            Int64 value64 = Convert.ToInt64(value);
             bool inclusive = true;
-            if (CheckMaximum && _maxValue < value16)
+            if (CheckMaximum && _maxValue < value64)
                 inclusive = false;
-            if (CheckMinimum && _minValue > value16)
+            if (CheckMinimum && _minValue > value64)
                 inclusive = false;
             // Same rule as the Int16 validator: inclusive bounds, then either an exception or
             // DefaultValue.

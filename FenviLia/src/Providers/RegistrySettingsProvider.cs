@@ -135,11 +135,11 @@ namespace FenviLia.Providers
 			// Names are copied first so the loop that deletes subkeys does not depend on the
 			// enumeration being deleted from.
 			var rootRegistry = RootRegistry;
-			var s = new List<string>();
+			var keyNames = new List<string>();
 			foreach( var key in rootRegistry.GetSubKeyNames())
-				s.Add(key);
+				keyNames.Add(key);
 
-			foreach (var key in s)
+			foreach (var key in keyNames)
 				rootRegistry.DeleteSubKeyTree(key);
 			rootRegistry.Close();
 		}
