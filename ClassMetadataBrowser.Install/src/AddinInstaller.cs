@@ -163,8 +163,7 @@ namespace ClassMetadataBrowser.Install
         {
             if (File.Exists(addinFile))
             {
-                FileInfo f = new FileInfo(addinFile);
-                f.Delete();
+                new FileInfo(addinFile).Delete();
             }
         }
     }

@@ -24,7 +24,7 @@ namespace FenviLia.Providers
             // Allowing definition down to the local user level is what lets the section be saved
             // in per-user configuration files.
             newSection.SectionInformation.AllowExeDefinition = ConfigurationAllowExeDefinition.MachineToLocalUser;
-            _config.Sections.Add(SettingsSectionXml.SettingsSectionName, newSection as ConfigurationSection);
+            _config.Sections.Add(SettingsSectionXml.SettingsSectionName, newSection);
 
             return newSection;
         }

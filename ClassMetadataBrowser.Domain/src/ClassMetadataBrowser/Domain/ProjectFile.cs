@@ -21,9 +21,7 @@ namespace ClassMetadataBrowser.Domain
         public void Open(){
             try
             {
-                EnvDTE.ProjectItem pi = ProjectItem;
-              var dte2 = (EnvDTE80.DTE2)pi.DTE;
-              dte2.ItemOperations.OpenFile(ProjectItem.get_FileNames(1), EnvDTE.Constants.vsViewKindPrimary);
+                ProjectItem.DTE.ItemOperations.OpenFile(ProjectItem.get_FileNames(1), EnvDTE.Constants.vsViewKindPrimary);
             }
             catch (Exception)
             {
